@@ -271,11 +271,11 @@ public static class Play
 			center.AddComponent<Collider2D> ().size = new Vector2 (.5f, .5f);
 			center.AddComponent<CenterCollision> ();
 		}
-		foreach (var s in new[] { "drag", "drop", "wrong", "win" }) {
-			var go = New (char.ToUpper (s [0]) + s.Substring (1) + "Sound");
+		foreach (var s in new[] { "Drag", "Drop", "Wrong", "Win" }) {
+			var go = New (s + "Sound");
 			go.AddComponent<SoundRotator> ().audios = new List<AudioClip> {
-				new AudioClip { name = s + "1", length = 1 },
-				new AudioClip { name = s + "2", length = 1 }
+				new AudioClip { name = s.ToLower () + "1", length = 1 },
+				new AudioClip { name = s.ToLower () + "2", length = 1 }
 			};
 			go.AddComponent<AudioSource> ();
 		}
