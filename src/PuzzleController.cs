@@ -43,7 +43,7 @@ public class PuzzleController : MonoBehaviour
 		// Times are from the win: sound at 0.5 s, final screen at 1.5 s, next level at 12 s.
 		Invoke ("PlayWinSound", .5f);
 		Invoke ("StartFinal", 1.5f);
-		Invoke ("TryNext", 6 + 6);
+		Invoke ("TryNext", 12);
 		Application.targetFrameRate = 120;
 	}
 
