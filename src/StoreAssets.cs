@@ -6,7 +6,7 @@ public class StoreAssets : IStoreAssets
 	/// <summary>
 	/// A lifetime good: one purchase gives a permanent balance of 1 under item id "unlock".
 	/// </summary>
-	public static VirtualGood UNLOCK_ALL = new LifetimeVG("Unlock all","Unlocks all the levels","unlock",  new PurchaseWithMarket ("unlock", (double)2.990));
+	public static VirtualGood UNLOCK_ALL = new LifetimeVG("Unlock all","Unlocks all the levels","unlock",  new PurchaseWithMarket ("unlock", 2.99));
 
 
 	/// <summary>
