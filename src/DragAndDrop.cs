@@ -32,8 +32,7 @@ public class DragAndDrop : MonoBehaviour
 		// Child 0 of the piece and child 0 of the placeholder must both be colliders;
 		// CenterCollision compares them to report overlap.
 		center = transform.GetChild (0).gameObject;
-		GameObject pc=placeholder.transform.GetChild (0).gameObject;
-		center.GetComponent<CenterCollision> ().matchingCollider = pc.GetComponent<Collider2D> ();
+		center.GetComponent<CenterCollision> ().matchingCollider = placeholder.transform.GetChild (0).GetComponent<Collider2D> ();
 		initPosition = transform.position;
 		initScale = transform.localScale;
 		correctScale = placeholder.transform.localScale;
